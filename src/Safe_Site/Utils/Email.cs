@@ -1,0 +1,70 @@
+using Microsoft.Win32;
+using MimeKit;
+using WELVOZO.Strings;
+using MailKit;
+using MailKit.Net;
+using MailKit.Net.Smtp;
+
+namespace WELVOZO.Email
+{
+    public static class welvozoEmailer
+    {
+        public static void SendEmail(string attachments, string emailTO)
+        {
+            MimeMessage mineMessge = new MimeMessage();
+            string emailServer = "";
+            string emailPort = "";
+            bool emailSSL = false;
+            bool emailUseAuth = false;
+            string emailUsername = "";
+            string emailPassword = "";
+            string emailFrom = "";
+            string emailSubject = "";
+            string emailBody = "";
+            bool emailTextOnly = true;
+
+            RegistryKey emailKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\WELVOZO\\COVID");
+
+            emailPort = (string)emailKey.GetValue("EmailPort");
+            emailServer = (string)emailKey.GetValue("EmailServer");
+            emailSSL = bool.Parse((string)emailKey.GetValue("EmailSSL"));
+            emailUseAuth = bool.Parse((string)emailKey.GetValue("EmailUseAuth"));
+            emailUsername = (string)emailKey.GetValue("EmailUsername");
+            emailPassword = Chewer.Decompress((string)emailKey.GetValue("Password"));
+            emailFrom = (string)emailKey.GetValue("EmailFrom");
+            emailSubject = (string)emailKey.GetValue("EmailSubject");
+            emailBody = (string)emailKey.GetValue("EmailBody");
+            emailTextOnly = bool.Parse((string)emailKey.GetValue("EmailUsePlainText"));
+            bool emailUseHTML = bool.Parse((string)emailKey.GetValue("EmailUseHTML"));
+
+            //We will always send from ourselves.
+
+            mineMessge.From.Add(new MailboxAddress(emailFrom, emailFrom));
+            mineMessge.To.Add(new MailboxAddress(emailTO, emailTO));
+            mineMessge.Subject = emailSubject;
+
+            if (emailTextOnly)
+                mineMessge.Body = new TextPart("text");
+            else
+                mineMessge.Body = new TextPart("html");
+
+            var bodyBuilder = new BodyBuilder();
+            bodyBuilder.HtmlBody = emailBody;                        
+            bodyBuilder.Attachments.Add(attachments);
+            mineMessge.Body = bodyBuilder.ToMessageBody();
+
+            using (var client = new SmtpClient())
+            {
+                client.Connect(emailServer, int.Parse(emailPort), emailSSL);
+
+                if (emailUseAuth)
+                    client.Authenticate(emailUsername, Chewer.Decompress(emailPassword));
+
+                client.Send(mineMessge);
+                client.Disconnect(true);
+            }                        
+        }
+    }
+
+    
+}

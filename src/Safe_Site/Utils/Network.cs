@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+
+namespace WELVOZO.Net
+{
+    class networkControl
+    {
+        public void updateWELVOZOClientPushSurvey(string CertID, string CertData)
+        {
+            var webAddr = "https://ssws.example/ss.asmx/SavePTag";
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
+            string json = "CertID=" + CertID;
+            json = json + "&json=" + CertData.Replace("+", "%2B");
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            httpWebRequest.Method = "POST";
+            httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+            httpWebRequest.ContentLength = bytes.Length;
+            try
+            {
+                using (var stream = httpWebRequest.GetRequestStream())
+                {
+                    stream.Write(bytes, 0, bytes.Length);
+                }
+                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+            }
+            catch
+            {
+                MessageBox.Show("Error pushing survey.  Please try again later.");
+            }
+        }
+
+        public void updateWELVOZOClientPullSurvey(string CertID)
+        {
+            var webAddr = "https://ssws.example/ss.asmx/GetPTag";
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
+            string json = "CertID=" + CertID;
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            httpWebRequest.Method = "POST";
+            httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+            httpWebRequest.ContentLength = bytes.Length;
+            using (var stream = httpWebRequest.GetRequestStream())
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+        }
+
+
+
+        public int getSafeSiteID(string CertID, string serial, string ownerID)
+        {
+            var webAddr = "https://ssws.example/ss.asmx/SaveCertInfo";
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
+            string json = "CertID=" + CertID;
+            json = json + "&serial=" + serial.Replace("+", "%2B");
+            json = json + "&owner=" + ownerID.Replace("+", "%2B");
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            httpWebRequest.Method = "POST";
+            httpWebRequest.ContentType = "application/x-www-form-urlencoded";
+            httpWebRequest.ContentLength = bytes.Length;
+            using (var stream = httpWebRequest.GetRequestStream())
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            try
+            {
+                var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                CloudService service = JsonConvert.DeserializeObject<CloudService>(result);
+                int v = 0;
+                Int32.TryParse(service.siteid, out v);
+                return v;
+            }
+            catch
+            {
+                MessageBox.Show("Error retrieving SiteID.  Please try again later.");
+                return 0;
+            }
+
+        }          
+    }
+
+
+    [Serializable]
+    public class CloudService
+    {
+        public string data;
+        public string siteid; 
+        public string expiry;
+    }
+
+}
