@@ -11,7 +11,7 @@ namespace WELVOZO.SerialUtils
     /// <summary>
     /// Creates and validates serial numbers and owner certificates
     /// </summary>
-    class SerialTatics
+    public class SerialTatics
     {
         //Each SN is four groups of five characters separated by dashes, where each character is a digit or a capital letter
         public bool ProcessSerialNumber(string sn)

@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace WELVOZO.SafeSite.Language
 {
-    class SafeSiteLanguage
+    public class SafeSiteLanguage
     {
         public bool OpenUri(string uri)
         {

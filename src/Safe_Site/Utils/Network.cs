@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace WELVOZO.Net
 {
-    class networkControl
+    public class networkControl
     {
         public void updateWELVOZOClientPushSurvey(string CertID, string CertData)
         {
