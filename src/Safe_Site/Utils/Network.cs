@@ -8,9 +8,11 @@ namespace WELVOZO.Net
 {
     public class networkControl
     {
+        public string serviceAddress = "https://ssws.example/ss.asmx/";
+
         public void updateWELVOZOClientPushSurvey(string CertID, string CertData)
         {
-            var webAddr = "https://ssws.example/ss.asmx/SavePTag";
+            var webAddr = serviceAddress + "SavePTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
             string json = "CertID=" + CertID;
             json = json + "&json=" + CertData.Replace("+", "%2B");
@@ -33,9 +35,9 @@ namespace WELVOZO.Net
             }
         }
 
-        public void updateWELVOZOClientPullSurvey(string CertID)
+        public string updateWELVOZOClientPullSurvey(string CertID)
         {
-            var webAddr = "https://ssws.example/ss.asmx/GetPTag";
+            var webAddr = serviceAddress + "GetPTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
             string json = "CertID=" + CertID;
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
@@ -48,13 +50,14 @@ namespace WELVOZO.Net
             }
             var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
             var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+            return result;
         }
 
 
 
         public int getSafeSiteID(string CertID, string serial, string ownerID)
         {
-            var webAddr = "https://ssws.example/ss.asmx/SaveCertInfo";
+            var webAddr = serviceAddress + "SaveCertInfo";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
             string json = "CertID=" + CertID;
             json = json + "&serial=" + serial.Replace("+", "%2B");
