@@ -58,7 +58,7 @@ namespace WELVOZO.Email
                 client.Connect(emailServer, int.Parse(emailPort), emailSSL);
 
                 if (emailUseAuth)
-                    client.Authenticate(emailUsername, Chewer.Decompress(emailPassword));
+                    client.Authenticate(emailUsername, emailPassword);
 
                 client.Send(mineMessge);
                 client.Disconnect(true);
