@@ -28,6 +28,7 @@ namespace WELVOZO.Net
                 }
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                httpResponse.Close();
             }
             catch
             {
@@ -50,6 +51,7 @@ namespace WELVOZO.Net
             }
             var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
             var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+            httpResponse.Close();
             return result;
         }
 
@@ -74,6 +76,7 @@ namespace WELVOZO.Net
             try
             {
                 var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+                httpResponse.Close();
                 CloudService service = JsonConvert.DeserializeObject<CloudService>(result);
                 int v = 0;
                 Int32.TryParse(service.siteid, out v);
