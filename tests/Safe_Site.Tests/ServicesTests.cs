@@ -20,8 +20,8 @@ namespace Safe_Site.Tests
         public void PushedSurveyIsPulledBackUnchanged()
         {
             string certID = Guid.NewGuid().ToString();
-            string survey = Chewer.Compress("{\"q\":\"Have you travelled in the last 14 days?\",\"r\":[\"Yes\",\"No\"]}");
-            Assert.Contains("+", survey);
+            string survey = Chewer.Compress("[{\"q\":\"Do you feel unwell?\",\"rt\":0,\"r\":[{\"r\":\"Yes\",\"pos\":false},{\"r\":\"No\",\"pos\":true}],\"rq\":true}]");
+            Assert.Equal(3, new[] { "+", "/", "=" }.Count(survey.Contains));
             net.updateWELVOZOClientPushSurvey(certID, survey);
             Assert.Equal(survey, net.updateWELVOZOClientPullSurvey(certID));
         }
