@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using WELVOZO.DataProcess;
-using WELVOZO.Strings;
 using Xunit;
 
 namespace Safe_Site.Tests

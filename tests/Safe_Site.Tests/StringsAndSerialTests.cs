@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using WELVOZO.SafeSite.Language;
 using WELVOZO.SerialUtils;
