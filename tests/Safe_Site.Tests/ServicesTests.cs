@@ -37,9 +37,9 @@ namespace Safe_Site.Tests
         }
 
         [Theory]
-        [InlineData(false, "nobody")]
-        [InlineData(true, "safesite")]
-        public void CertificateIsEmailedWithItsAttachment(bool useAuth, string username)
+        [InlineData(false, "nobody", true)]
+        [InlineData(true, "safesite", false)]
+        public void CertificateIsEmailedWithItsAttachment(bool useAuth, string username, bool plainText)
         {
             string subject = "Safe Site Certificate " + Guid.NewGuid();
             string attachment = Path.Combine(Path.GetTempPath(), "cert.ssc");
@@ -55,15 +55,16 @@ namespace Safe_Site.Tests
                 key.SetValue("EmailFrom", "site@example.org");
                 key.SetValue("EmailSubject", subject);
                 key.SetValue("EmailBody", "<p>Your certificate is attached.</p>");
-                key.SetValue("EmailUsePlainText", "False");
-                key.SetValue("EmailUseHTML", "True");
+                key.SetValue("EmailUsePlainText", plainText.ToString());
+                key.SetValue("EmailUseHTML", (!plainText).ToString());
             }
 
             welvozoEmailer.SendEmail(attachment, "visitor@example.org");
 
             MimeMessage mail = Directory.GetFiles("/tmp/safesite-mail/new").Select(f => MimeMessage.Load(f)).Single(m => m.Subject == subject);
             Assert.Equal("visitor@example.org", mail.To.Mailboxes.Single().Address);
-            Assert.Equal("<p>Your certificate is attached.</p>", mail.HtmlBody);
+            Assert.Equal("<p>Your certificate is attached.</p>", plainText ? mail.TextBody : mail.HtmlBody);
+            Assert.Null(plainText ? mail.HtmlBody : mail.TextBody);
             MimePart file = (MimePart)mail.Attachments.Single();
             Assert.Equal("cert.ssc", file.FileName);
             using (var content = new MemoryStream())

@@ -43,13 +43,12 @@ namespace WELVOZO.Email
             mineMessge.To.Add(new MailboxAddress(emailTO, emailTO));
             mineMessge.Subject = emailSubject;
 
-            if (emailTextOnly)
-                mineMessge.Body = new TextPart("text");
-            else
-                mineMessge.Body = new TextPart("html");
-
             var bodyBuilder = new BodyBuilder();
-            bodyBuilder.HtmlBody = emailBody;                        
+            if (emailTextOnly)
+                bodyBuilder.TextBody = emailBody;
+            else
+                bodyBuilder.HtmlBody = emailBody;
+
             bodyBuilder.Attachments.Add(attachments);
             mineMessge.Body = bodyBuilder.ToMessageBody();
 
