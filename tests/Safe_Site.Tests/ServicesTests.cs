@@ -20,10 +20,14 @@ namespace Safe_Site.Tests
         public void PushedSurveyIsPulledBackUnchanged()
         {
             string certID = Guid.NewGuid().ToString();
-            string survey = Chewer.Compress("[{\"q\":\"Do you feel unwell?\",\"rt\":0,\"r\":[{\"r\":\"Yes\",\"pos\":false},{\"r\":\"No\",\"pos\":true}],\"rq\":true}]");
-            Assert.Equal(3, new[] { "+", "/", "=" }.Count(survey.Contains));
-            net.updateWELVOZOClientPushSurvey(certID, survey);
-            Assert.Equal(survey, net.updateWELVOZOClientPullSurvey(certID));
+            string json = "[{\"q\":\"Fièvre & toux ? 38 °C = 100% sûr\",\"rt\":0,\"r\":[{\"r\":\"Oui\",\"pos\":false},{\"r\":\"Non\",\"pos\":true}],\"rq\":true}]";
+            string compressed = Chewer.Compress(json);
+            Assert.Equal(3, new[] { "+", "/", "=" }.Count(compressed.Contains));
+            foreach (string survey in new[] { compressed, json })
+            {
+                net.updateWELVOZOClientPushSurvey(certID, survey);
+                Assert.Equal(survey, net.updateWELVOZOClientPullSurvey(certID));
+            }
         }
 
         [Fact]

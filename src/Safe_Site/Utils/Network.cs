@@ -14,8 +14,8 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "SavePTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + CertID;
-            json = json + "&json=" + CertData.Replace("+", "%2B");
+            string json = "CertID=" + WebUtility.UrlEncode(CertID);
+            json = json + "&json=" + WebUtility.UrlEncode(CertData);
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -40,7 +40,7 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "GetPTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + CertID;
+            string json = "CertID=" + WebUtility.UrlEncode(CertID);
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -61,9 +61,9 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "SaveCertInfo";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + CertID;
-            json = json + "&serial=" + serial.Replace("+", "%2B");
-            json = json + "&owner=" + ownerID.Replace("+", "%2B");
+            string json = "CertID=" + WebUtility.UrlEncode(CertID);
+            json = json + "&serial=" + WebUtility.UrlEncode(serial);
+            json = json + "&owner=" + WebUtility.UrlEncode(ownerID);
             byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
