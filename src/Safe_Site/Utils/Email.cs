@@ -11,7 +11,7 @@ namespace WELVOZO.Email
     {
         public static void SendEmail(string attachments, string emailTO)
         {
-            MimeMessage mineMessge = new MimeMessage();
+            MimeMessage mimeMessage = new MimeMessage();
             string emailServer = "";
             string emailPort = "";
             bool emailSSL = false;
@@ -39,9 +39,9 @@ namespace WELVOZO.Email
 
             //We will always send from ourselves.
 
-            mineMessge.From.Add(new MailboxAddress(emailFrom, emailFrom));
-            mineMessge.To.Add(new MailboxAddress(emailTO, emailTO));
-            mineMessge.Subject = emailSubject;
+            mimeMessage.From.Add(new MailboxAddress(emailFrom, emailFrom));
+            mimeMessage.To.Add(new MailboxAddress(emailTO, emailTO));
+            mimeMessage.Subject = emailSubject;
 
             var bodyBuilder = new BodyBuilder();
             if (emailTextOnly)
@@ -50,7 +50,7 @@ namespace WELVOZO.Email
                 bodyBuilder.HtmlBody = emailBody;
 
             bodyBuilder.Attachments.Add(attachments);
-            mineMessge.Body = bodyBuilder.ToMessageBody();
+            mimeMessage.Body = bodyBuilder.ToMessageBody();
 
             using (var client = new SmtpClient())
             {
@@ -59,7 +59,7 @@ namespace WELVOZO.Email
                 if (emailUseAuth)
                     client.Authenticate(emailUsername, emailPassword);
 
-                client.Send(mineMessge);
+                client.Send(mimeMessage);
                 client.Disconnect(true);
             }                        
         }
