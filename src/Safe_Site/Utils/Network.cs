@@ -14,9 +14,9 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "SavePTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + WebUtility.UrlEncode(CertID);
-            json = json + "&json=" + WebUtility.UrlEncode(CertData);
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            string formData = "CertID=" + WebUtility.UrlEncode(CertID);
+            formData = formData + "&json=" + WebUtility.UrlEncode(CertData);
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(formData);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             httpWebRequest.ContentLength = bytes.Length;
@@ -40,8 +40,8 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "GetPTag";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + WebUtility.UrlEncode(CertID);
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            string formData = "CertID=" + WebUtility.UrlEncode(CertID);
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(formData);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             httpWebRequest.ContentLength = bytes.Length;
@@ -61,10 +61,10 @@ namespace WELVOZO.Net
         {
             var webAddr = serviceAddress + "SaveCertInfo";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
-            string json = "CertID=" + WebUtility.UrlEncode(CertID);
-            json = json + "&serial=" + WebUtility.UrlEncode(serial);
-            json = json + "&owner=" + WebUtility.UrlEncode(ownerID);
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(json);
+            string formData = "CertID=" + WebUtility.UrlEncode(CertID);
+            formData = formData + "&serial=" + WebUtility.UrlEncode(serial);
+            formData = formData + "&owner=" + WebUtility.UrlEncode(ownerID);
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(formData);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             httpWebRequest.ContentLength = bytes.Length;
