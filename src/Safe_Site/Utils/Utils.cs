@@ -14,7 +14,7 @@ namespace WELVOZO.Utils
         /// <param name="bg"></param>
         public void drawBarGraph(int percent, PictureBox p, Color fg, Color bg)
         {
-            int FillWidth = (int)((float)p.Width * (float)percent / (float)100);
+            int FillWidth = (int)((float)p.Width * percent / 100);
             int bh = p.Height - 1;
             int bw = p.Width;
             int f2h = p.Height - 1;

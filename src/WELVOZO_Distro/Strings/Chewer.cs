@@ -72,7 +72,7 @@ namespace WELVOZO.Strings
         /// <returns></returns>
         public static int precentageFull(int bellySize)
         {
-            return (int)(LastAmountChewed/ (float)bellySize * (float)100);
+            return (int)(LastAmountChewed/ (float)bellySize * 100);
         }
     }
 
