@@ -21,12 +21,12 @@ namespace WELVOZO.SerialUtils
                 return false;
 
             //The digits at these positions must add up to a multiple of 7
-            int[] ix = { 4, 6, 9, 10, 13, 15, 19,22 };
+            int[] checkDigitPositions = { 4, 6, 9, 10, 13, 15, 19,22 };
             char[] s = sn.ToCharArray();
             byte[] bs = Encoding.ASCII.GetBytes(sn);
             float total = 0;
             int zc = 0;
-            foreach(int i in ix)
+            foreach(int i in checkDigitPositions)
             {
                 float v = -1;
                 if (!Single.TryParse(s[i].ToString(),out v))
@@ -46,8 +46,8 @@ namespace WELVOZO.SerialUtils
             if (total != 0)
                 return false;
 
-            int[] sh = { 1, 21, 7, 12 };
-            if ((25 - (bs[sh[0]]-65)+65) == s[sh[1]] && (25 - (bs[sh[2]] - 65)+65) == s[sh[3]])
+            int[] checkLetterPositions = { 1, 21, 7, 12 };
+            if ((25 - (bs[checkLetterPositions[0]]-65)+65) == s[checkLetterPositions[1]] && (25 - (bs[checkLetterPositions[2]] - 65)+65) == s[checkLetterPositions[3]])
                 return true;
             else
                 return false;
@@ -113,8 +113,8 @@ namespace WELVOZO.SerialUtils
         /// <returns></returns>
         public string CreateSerialNumber(Random r)
         {
-            int[] ix = { 4, 6, 9, 10, 13, 15, 19, 22 };
-            int[] sh = { 1, 21, 7, 12 };
+            int[] checkDigitPositions = { 4, 6, 9, 10, 13, 15, 19, 22 };
+            int[] checkLetterPositions = { 1, 21, 7, 12 };
             string v = "xxxxx-xxxxx-xxxxx-xxxxx";
             char[] s = v.ToCharArray();
             int z = 1;
@@ -143,7 +143,7 @@ namespace WELVOZO.SerialUtils
 
             //Each pair of check digits adds up to 7 or 14, so the total is a multiple of 7
             bool sk = false;
-            for (int i = 0; i < ix.Length; i++)
+            for (int i = 0; i < checkDigitPositions.Length; i++)
             {
                 if (sk == true)
                 {
@@ -153,14 +153,14 @@ namespace WELVOZO.SerialUtils
                 int forx = r.Next(0, 9);
 
                 int forn = (forx > 7) ? 14 - forx : 7 - forx;
-                s[ix[i]] = Convert.ToChar(forx.ToString());
-                s[ix[i + 1]] = Convert.ToChar(forn.ToString());
+                s[checkDigitPositions[i]] = Convert.ToChar(forx.ToString());
+                s[checkDigitPositions[i + 1]] = Convert.ToChar(forn.ToString());
                 sk = true;
             }
 
             sk = false;
             //Let's do the check letters values
-            for (int i=0;i<sh.Length;i++)
+            for (int i=0;i<checkLetterPositions.Length;i++)
             {
                 if (sk == true)
                 {
@@ -169,8 +169,8 @@ namespace WELVOZO.SerialUtils
                 }
                 int fora = r.Next(65, 90);
                 int forv = 25 - (fora - 65) +65;
-                s[sh[i]] = Convert.ToChar(fora);
-                s[sh[i+1]] = Convert.ToChar(forv);
+                s[checkLetterPositions[i]] = Convert.ToChar(fora);
+                s[checkLetterPositions[i+1]] = Convert.ToChar(forv);
 
                 sk = true;
             }
